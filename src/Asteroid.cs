@@ -114,21 +114,23 @@ public class Asteroid : MonoBehaviour
             clockSpin = false;
         }
 
-        // Flips are only ever set to true here and never reset to false except flipX in case 1, so
-        // they can pile up across respawns.
+        // Each case sets both flips, so they don't pile up across respawns.
         whichTrue = Random.Range(0, 4);
 
         if (whichTrue == 0)
         {
             sprite.flipX = true;
+            sprite.flipY = false;
         }
         else if (whichTrue == 1)
         {
             sprite.flipX = false;
+            sprite.flipY = false;
         }
         else if (whichTrue == 2)
         {
             sprite.flipY = true;
+            sprite.flipX = false;
         }
         else
         {

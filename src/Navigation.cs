@@ -91,8 +91,8 @@ public class Navigation : MonoBehaviour
             {
                 GameObject.Find("Navigation/Planet" + (i + 1).ToString() + "/Name").GetComponent<Text>().text = planet.planetName;
                 GameObject.Find("Navigation/Planet" + (i + 1).ToString() + "/Text").GetComponent<Text>().text = "Deals in " + planet.firstSelling.ToLower() + ", " + planet.secondSelling.ToLower() + " and " + planet.thirdSelling.ToLower() + ".";
-                // Distance is measured from this UI object's position, rounded to a whole number.
-                GameObject.Find("Navigation/Planet" + (i + 1).ToString() + "/Distance").GetComponent<Text>().text = "Distance: " + Math.Round(Vector2.Distance(destination.transform.position, transform.position));
+                // Distance is measured from the player's ship, rounded to a whole number.
+                GameObject.Find("Navigation/Planet" + (i + 1).ToString() + "/Distance").GetComponent<Text>().text = "Distance: " + Math.Round(Vector2.Distance(destination.transform.position, GameManager.instance.ship.transform.position));
                 // Color takes 0 to 1, so 255 is clamped to full white.
                 GameObject.Find("Navigation/Planet" + (i + 1).ToString() + "/Image").GetComponent<Image>().color = new Color(255f, 255f, 255f, 255f);
                 GameObject.Find("Navigation/Planet" + (i + 1).ToString() + "/Button").GetComponent<Button>().interactable = true;

@@ -14,6 +14,9 @@ public class PlanetInterface : MonoBehaviour
     public static PlanetInterface instance;
     public Planet currentPlanet;
     Text planetName;
+    GameObject button1;
+    GameObject button2;
+    GameObject button3;
     GameObject button4;
     GameObject button5;
     GameObject button6;
@@ -109,7 +112,25 @@ public class PlanetInterface : MonoBehaviour
         // together or the shown price will differ from the charged one.
         int basePrice = 100;
         
-        // The upgrade button references are looked up once and reused on later visits.
+        // The button references are looked up once, while all are active, and reused on later visits.
+        if (button1 == null)
+        {
+            button1 = GameObject.Find("/PlanetInterface/Group1/BuyButton1");
+            button1Text = GameObject.Find("/PlanetInterface/Group1/BuyButton1/BuyButton1Text").GetComponent<Text>();
+            button1Image = GameObject.Find("/PlanetInterface/Group1/BuyButton1/BuyButton1Image").GetComponent<Image>();
+        }
+        if (button2 == null)
+        {
+            button2 = GameObject.Find("/PlanetInterface/Group1/BuyButton2");
+            button2Text = GameObject.Find("/PlanetInterface/Group1/BuyButton2/BuyButton2Text").GetComponent<Text>();
+            button2Image = GameObject.Find("/PlanetInterface/Group1/BuyButton2/BuyButton2Image").GetComponent<Image>();
+        }
+        if (button3 == null)
+        {
+            button3 = GameObject.Find("/PlanetInterface/Group1/BuyButton3");
+            button3Text = GameObject.Find("/PlanetInterface/Group1/BuyButton3/BuyButton3Text").GetComponent<Text>();
+            button3Image = GameObject.Find("/PlanetInterface/Group1/BuyButton3/BuyButton3Image").GetComponent<Image>();
+        }
         if (button4 == null)
         {
             // taking the buttons from upgrade container
@@ -134,8 +155,6 @@ public class PlanetInterface : MonoBehaviour
         planetName.text = currentPlanet.planetName;
 
         // first button 
-        button1Text = GameObject.Find("/PlanetInterface/Group1/BuyButton1/BuyButton1Text").GetComponent<Text>();
-
         int newPrice = basePrice;
         // market["High"] and market["Low"] hold cargo names. A cargo that matches neither keeps
         // the base price.
@@ -147,12 +166,9 @@ public class PlanetInterface : MonoBehaviour
 
         button1Text.text = currentPlanet.firstSelling + " (" + newPrice.ToString() + ")";
 
-        button1Image = GameObject.Find("/PlanetInterface/Group1/BuyButton1/BuyButton1Image").GetComponent<Image>();
         button1Image.sprite = giveCargoSprite(currentPlanet.firstSelling);
         
         // second button 
-        button2Text = GameObject.Find("/PlanetInterface/Group1/BuyButton2/BuyButton2Text").GetComponent<Text>();
-
         newPrice = basePrice;
         if(currentPlanet.secondSelling == GameManager.instance.market["High"]){ // If cargo has high demand
             newPrice += 15;
@@ -162,12 +178,9 @@ public class PlanetInterface : MonoBehaviour
 
         button2Text.text = currentPlanet.secondSelling + " (" + newPrice.ToString() + ")";
 
-        button2Image = GameObject.Find("/PlanetInterface/Group1/BuyButton2/BuyButton2Image").GetComponent<Image>();
         button2Image.sprite = giveCargoSprite(currentPlanet.secondSelling);
         
         // third button 
-        button3Text = GameObject.Find("/PlanetInterface/Group1/BuyButton3/BuyButton3Text").GetComponent<Text>();
-
         newPrice = basePrice;
         if(currentPlanet.thirdSelling == GameManager.instance.market["High"]){ // If cargo has high demand
             newPrice += 15;
@@ -176,7 +189,6 @@ public class PlanetInterface : MonoBehaviour
         }
 
         button3Text.text = currentPlanet.thirdSelling + " (" + newPrice.ToString() + ")";
-        button3Image = GameObject.Find("/PlanetInterface/Group1/BuyButton3/BuyButton3Image").GetComponent<Image>();
         button3Image.sprite = giveCargoSprite(currentPlanet.thirdSelling);
 
         updateAvailable();
@@ -190,23 +202,23 @@ public class PlanetInterface : MonoBehaviour
     /// </summary>
     public void updateAvailable(){
         if(currentPlanet.firstSellingCount == 0){
-            GameObject.Find("/PlanetInterface/Group1/BuyButton1").SetActive(false);
+            button1.SetActive(false);
         } else {
-            GameObject.Find("/PlanetInterface/Group1/BuyButton1").SetActive(true);
+            button1.SetActive(true);
             GameObject.Find("/PlanetInterface/Group1/BuyButton1/Count/BuyButton1Count").GetComponent<Text>().text = currentPlanet.firstSellingCount.ToString();
         }
 
         if(currentPlanet.secondSellingCount == 0){
-            GameObject.Find("/PlanetInterface/Group1/BuyButton2").SetActive(false);
+            button2.SetActive(false);
         }else {
-            GameObject.Find("/PlanetInterface/Group1/BuyButton2").SetActive(true);
+            button2.SetActive(true);
             GameObject.Find("/PlanetInterface/Group1/BuyButton2/Count/BuyButton2Count").GetComponent<Text>().text = currentPlanet.secondSellingCount.ToString();
         }
 
         if(currentPlanet.thirdSellingCount == 0){
-            GameObject.Find("/PlanetInterface/Group1/BuyButton3").SetActive(false);
+            button3.SetActive(false);
         }else {
-            GameObject.Find("/PlanetInterface/Group1/BuyButton3").SetActive(true);
+            button3.SetActive(true);
             GameObject.Find("/PlanetInterface/Group1/BuyButton3/Count/BuyButton3Count").GetComponent<Text>().text = currentPlanet.thirdSellingCount.ToString();
         }
     }

@@ -42,15 +42,15 @@ public class Stars : MonoBehaviour
             // tile leaves 5, so the snap jumps by whole tiles and the stars don't visibly shift.
             float offsetX = (player.position.x - transform.position.x) % textureUnitSizeX;
 
-            // The two-argument Vector3 sets z to 0, dropping any sorting depth the background had.
-            transform.position = new Vector3(player.position.x - offsetX, transform.position.y);
+            // z stays, so the background keeps its sorting depth.
+            transform.position = new Vector3(player.position.x - offsetX, transform.position.y, transform.position.z);
         }
 
         if (Mathf.Abs(player.position.y - transform.position.y) >= textureUnitSizeY)
         {
             float offsetY = (player.position.y - transform.position.y) % textureUnitSizeY;
 
-            transform.position = new Vector3(transform.position.x, player.position.y - offsetY);
+            transform.position = new Vector3(transform.position.x, player.position.y - offsetY, transform.position.z);
         }
     }
 }
