@@ -32,6 +32,7 @@ public class Ship : MonoBehaviour
 
     void Update()
     {
+        FlightInterface.instance.updateFuel(Math.Round(fuel));
         // Navigation closes itself on N.
         if (Input.GetKeyDown(KeyCode.N) && !Navigation.instance.opened)
         {
@@ -78,7 +79,6 @@ public class Ship : MonoBehaviour
             bullets--;
             FlightInterface.instance.updateBullets(bullets, maxBullets);
         }
-        FlightInterface.instance.updateFuel(Math.Round(fuel));
     }
 
     void Land(Planet planet)
