@@ -196,12 +196,8 @@ public class GameManager : MonoBehaviour
         Save save = JsonSerializer.Deserialize<Save>(File.ReadAllText(savePath), saveOptions);
         money = save.money;
         ship.fuel = save.fuel;
-        ship.maxFuel = save.maxFuel;
         ship.health = save.health;
-        ship.maxHealth = save.maxHealth;
         ship.bullets = save.bullets;
-        ship.maxBullets = save.maxBullets;
-        ship.fuelConsumption = save.fuelConsumption;
         ship.transform.position = new Vector3(save.xPosition, save.yPosition, ship.transform.position.z);
         upgrades = save.upgrades;
         cargo = save.cargo;
@@ -216,7 +212,8 @@ public class GameManager : MonoBehaviour
             planet.upgrades = planetSave.upgrades;
             planet.discovered = planetSave.discovered;
         }
-        // The upgrades that the save brings back take effect again.
+        // The upgrades that the save brings back take effect again: NewUpgrade sets maxFuel,
+        // fuelConsumption, maxHealth and maxBullets from them, as they were saved.
         NewUpgrade();
     }
 }
