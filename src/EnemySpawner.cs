@@ -51,7 +51,11 @@ public class EnemySpawner : MonoBehaviour
         while(count < maxCount)
         {
             yield return new WaitForSeconds(5);
-            spawnEnemy();
+            // The main cycle may have spawned during the wait.
+            if (count < maxCount)
+            {
+                spawnEnemy();
+            }
         }
     }
 

@@ -788,7 +788,8 @@ public class PlanetInterface : MonoBehaviour
         if(GameManager.instance.ship.bullets < GameManager.instance.ship.maxBullets){
             double basePrice = 50;
             
-            if(basePrice <= GameManager.instance.money){
+            // Enough money for a full pack, or for the bullets that the ship still lacks
+            if(Math.Min(basePrice, basePrice * (GameManager.instance.ship.maxBullets - GameManager.instance.ship.bullets) / 20) <= GameManager.instance.money){
                 // Adding constant amount of bullets and decreasing the current money
                 if(GameManager.instance.ship.bullets <= (GameManager.instance.ship.maxBullets - 20)){
                     GameManager.instance.ship.bullets += 20;

@@ -177,6 +177,13 @@ public class GameTests
         Assert.Equal(50, ship.bullets);
         Assert.Equal(4, ship.health);
         Assert.Equal(500 - refuel - 50 - 75, game.money);
+
+        // Short of a pack's price, a ship a few bullets short is filled and charged for those alone.
+        ship.bullets = ship.maxBullets - 2;
+        game.money = 40;
+        Click("/PlanetInterface/BuyBullets");
+        Assert.Equal(ship.maxBullets, ship.bullets);
+        Assert.Equal(35, game.money);
     }
 
     [Fact]
