@@ -470,11 +470,11 @@ public class PlanetInterface : MonoBehaviour
             updateUpgrades();
                 
             // fuel price update
-            double count = Math.Round(GameManager.instance.ship.maxFuel - GameManager.instance.ship.fuel) * 3;
+            double price = Math.Round(GameManager.instance.ship.maxFuel - GameManager.instance.ship.fuel) * 3;
             if (GameManager.instance.ship.fuel == GameManager.instance.ship.maxFuel){
                 updateFuelButton(0);
             }else {
-                updateFuelButton(count);
+                updateFuelButton(price);
             }
 
             // extra health upgrade, increases health by two additionally
@@ -765,11 +765,11 @@ public class PlanetInterface : MonoBehaviour
 
     // Deciding if the player has enough money for refueling 
     public void Refuel(){  
-        double count = Math.Round(GameManager.instance.ship.maxFuel - GameManager.instance.ship.fuel) * 3;
+        double price = Math.Round(GameManager.instance.ship.maxFuel - GameManager.instance.ship.fuel) * 3;
 
-        if(count <= GameManager.instance.money){
+        if(price <= GameManager.instance.money){
             GameManager.instance.ship.fuel = GameManager.instance.ship.maxFuel;
-            GameManager.instance.money -= (int)count;
+            GameManager.instance.money -= (int)price;
             updateFuelButton(0);
         } else {
             //Adding as much fuel as possible with the current amount of money
@@ -804,8 +804,8 @@ public class PlanetInterface : MonoBehaviour
                 }
             } else { 
                 // Adding as much bullets as possible with the current amount of money
-                float countx = (float)(GameManager.instance.money / basePrice);
-                GameManager.instance.ship.bullets += (int)Math.Round(20 * countx);
+                float count = (float)(GameManager.instance.money / basePrice);
+                GameManager.instance.ship.bullets += (int)Math.Round(20 * count);
                 GameManager.instance.money = 0;
             }
             
