@@ -199,7 +199,7 @@ public class EnemyShip : MonoBehaviour
     {
         sprite.color = Color.white;
         yield return new WaitForSeconds(0.1f);
-        sprite.color = (baseColor);
+        sprite.color = baseColor;
     }
 
     private void Explode()

@@ -798,7 +798,7 @@ public class PlanetInterface : MonoBehaviour
                     // The last partial pack is charged in proportion to the bullets added. For
                     // example, bullets 90 of max 100 gives 10/20 = 0.5, which costs round(25) =
                     // 25. The 20f forces float division.
-                    float count = ((GameManager.instance.ship.maxBullets - GameManager.instance.ship.bullets) / 20f);
+                    float count = (GameManager.instance.ship.maxBullets - GameManager.instance.ship.bullets) / 20f;
                     GameManager.instance.money -= (int)Math.Round(50 * count);
                     GameManager.instance.ship.bullets = GameManager.instance.ship.maxBullets;
                 }
